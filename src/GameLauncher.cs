@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GameLauncher : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+		// Start the music up
+		Singleton<MusicController>.Instance.HereWeGo();
+	}
+}
