@@ -13,7 +13,7 @@ public class GravityInfoController : MonoBehaviour {
 	/// rather than setting an absolute angle.
 	/// </summary>
 	public void SetGravity(GameLevel.Gravity gravity) {
-		if (gravity == GameLevel.Gravity.None) {
+		if (gravity == GameLevel.Gravity.OFF) {
 			GravityDirection.gameObject.SetActive(false);
 			GravityNone.gameObject.SetActive(true);
 		} else {
