@@ -142,11 +142,12 @@ public class Player
         }
     }
 
-    /// <summary>A button shows its texts and the images inside it that are not buttons, else its name and sprite.</summary>
+    /// <summary>A button shows its texts, the images inside it that are not buttons and its swatches, else its name and sprite.</summary>
     static string Label(Button button)
     {
         string[] parts = button.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t != "")
-            .Concat(button.GetComponentsInChildren<Image>().Where(i => !i.GetComponent<Button>()).Select(i => i.name)).ToArray();
+            .Concat(button.GetComponentsInChildren<Image>().Where(i => !i.GetComponent<Button>()).Select(i => i.name))
+            .Concat(button.GetComponentsInChildren<RawImage>().Select(r => r.name + " " + (Color32)r.color)).ToArray();
         Image image = button.GetComponent<Image>();
         return parts.Length > 0 ? string.Join(" | ", parts) : image.overrideSprite ? button.name + ": " + image.overrideSprite.name : button.name;
     }

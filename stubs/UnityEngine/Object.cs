@@ -13,9 +13,10 @@ namespace UnityEngine
         [NonSerialized] string _name;
 
         public virtual string name { get { return _name; } set { _name = value; } }
+        internal virtual bool dead { get { return destroyed; } }
 
         // As in Unity, a destroyed object compares equal to null and tests false.
-        public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
+        public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.dead; }
         public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b) || (!a && !b); }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object o) { return base.Equals(o); }
@@ -117,6 +118,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+        internal override bool dead { get { return gameObject.destroyed; } }
         [NonSerialized] internal bool awoken, started;
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
