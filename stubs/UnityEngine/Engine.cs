@@ -63,12 +63,6 @@ namespace UnityEngine
             if (nextScene != null) LoadNow();
         }
 
-        /// <summary>Runs frames for that many seconds of game time.</summary>
-        public static void Run(float seconds)
-        {
-            for (int n = (int)Math.Round(seconds / Time.deltaTime); n > 0; n--) RunFrame();
-        }
-
         /// <summary>Empties the world, kept objects too, for a fresh start.</summary>
         public static void Reset()
         {
