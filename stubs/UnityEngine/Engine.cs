@@ -100,6 +100,12 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToList()) WakeOne(g);
         }
 
+        /// <summary>The GameObject itself, or a component's object.</summary>
+        internal static GameObject Holder(Object o)
+        {
+            return o as GameObject ?? ((Component)o).gameObject;
+        }
+
         internal static IEnumerable<GameObject> Tree(GameObject g)
         {
             return new[] { g }.Concat(g.transform.children.SelectMany(c => Tree(c.gameObject)));
@@ -113,18 +119,17 @@ namespace UnityEngine
 
         static void WakeOne(GameObject g)
         {
-            if (!g.activeInHierarchy) return;
-            foreach (Component c in g.components.ToList())
-            {
-                if (!c.awoken) Awaken(c);
-                else if (!(c is Behaviour) || ((Behaviour)c).enabled) Call(c, "OnEnable");
-            }
+            if (g.activeInHierarchy) foreach (Component c in g.components.ToList()) Wake(c);
         }
 
-        internal static void Awaken(Component c)
+        /// <summary>Awake the first time, then OnEnable while enabled.</summary>
+        internal static void Wake(Component c)
         {
-            c.awoken = true;
-            Call(c, "Awake");
+            if (!c.awoken)
+            {
+                c.awoken = true;
+                Call(c, "Awake");
+            }
             if (!(c is Behaviour) || ((Behaviour)c).enabled) Call(c, "OnEnable");
         }
 
@@ -216,12 +221,13 @@ namespace UnityEngine
         /// </summary>
         internal static T Clone<T>(T original, Vector3? position) where T : Object
         {
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+            GameObject source = Holder(original);
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, null, map);
             copy.name = source.name + "(Clone)";
-            Func<object, object> remap = v => v is Object && map.ContainsKey((Object)v) ? map[(Object)v]
-                : v is Events.UnityEvent ? ((Events.UnityEvent)v).Copy(map) : v;
+            Func<object, object> remap = null;
+            remap = v => v is Object && map.ContainsKey((Object)v) ? map[(Object)v]
+                : v is Events.UnityEvent ? ((Events.UnityEvent)v).Copy(remap) : v;
             foreach (KeyValuePair<Object, Object> pair in map.Where(p => p.Key is Component))
             {
                 for (Type t = pair.Key.GetType(); t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)

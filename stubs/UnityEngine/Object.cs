@@ -9,11 +9,10 @@ namespace UnityEngine
 {
     public class Object
     {
-        [NonSerialized] internal bool destroyed;
         [NonSerialized] string _name;
 
         public virtual string name { get { return _name; } set { _name = value; } }
-        internal virtual bool dead { get { return destroyed; } }
+        internal virtual bool dead { get { return false; } }
 
         // As in Unity, a destroyed object compares equal to null and tests false.
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.dead; }
@@ -26,11 +25,11 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Engine.Clone(original, position); }
 
         /// <summary>Destroys a GameObject (or a component's object) at the end of the frame, or t seconds on.</summary>
-        public static void Destroy(Object obj, float t = 0) { Engine.Destroy(obj as GameObject ?? ((Component)obj).gameObject, t); }
+        public static void Destroy(Object obj, float t = 0) { Engine.Destroy(Engine.Holder(obj), t); }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            Transform t = (target as GameObject ?? ((Component)target).gameObject).transform;
+            Transform t = Engine.Holder(target).transform;
             while (t.parent != null) t = t.parent;
             t.gameObject.keep = true;
         }
@@ -45,9 +44,10 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal List<Component> components = new List<Component>();
-        internal bool active = true, keep, prefab;
+        internal bool active = true, keep, prefab, destroyed;
 
         public Transform transform { get; private set; }
+        internal override bool dead { get { return destroyed; } }
 
         /// <summary>A new object in the scene; under a prefab's transform it is part of that prefab.</summary>
         public GameObject(string name = "New Game Object", Transform parent = null)
@@ -92,7 +92,7 @@ namespace UnityEngine
         {
             T c = Activator.CreateInstance<T>();
             Attach(c);
-            if (activeInHierarchy && !Engine.loading) Engine.Awaken(c);
+            if (activeInHierarchy && !Engine.loading) Engine.Wake(c);
             return c;
         }
 

@@ -9,28 +9,25 @@ namespace UnityEngine.Events
     /// <summary>The calls wired to a button or slider: a target, a method's name and its arguments.</summary>
     public class UnityEvent
     {
-        List<KeyValuePair<Object, object[]>> targets = new List<KeyValuePair<Object, object[]>>();
-        List<string> methods = new List<string>();
+        List<Tuple<Object, string, object[]>> calls = new List<Tuple<Object, string, object[]>>();
 
         public void AddCall(Object target, string method, params object[] args)
         {
-            targets.Add(new KeyValuePair<Object, object[]>(target, args));
-            methods.Add(method);
+            calls.Add(Tuple.Create(target, method, args));
         }
 
         public void Invoke()
         {
-            for (int i = 0; i < methods.Count; i++)
-                if (targets[i].Key) Engine.Call(targets[i].Key, methods[i], targets[i].Value);
+            foreach (Tuple<Object, string, object[]> call in calls)
+                if (call.Item1) Engine.Call(call.Item1, call.Item2, call.Item3);
         }
 
-        /// <summary>The same calls, with targets and arguments inside a copied object pointed at the copy.</summary>
-        internal UnityEvent Copy(Dictionary<Object, Object> map)
+        /// <summary>The same calls, with targets and arguments passed through the copy's remapping.</summary>
+        internal UnityEvent Copy(Func<object, object> remap)
         {
-            Func<object, object> remap = v => v is Object && map.ContainsKey((Object)v) ? map[(Object)v] : v;
             UnityEvent e = new UnityEvent();
-            for (int i = 0; i < methods.Count; i++)
-                e.AddCall((Object)remap(targets[i].Key), methods[i], targets[i].Value.Select(remap).ToArray());
+            foreach (Tuple<Object, string, object[]> call in calls)
+                e.AddCall((Object)remap(call.Item1), call.Item2, call.Item3.Select(remap).ToArray());
             return e;
         }
     }
