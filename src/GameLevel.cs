@@ -80,7 +80,7 @@ public class GameLevel
         }
         catch (System.Exception)
         {
-            return BuildLevelV2(sXML, fileName);
+            return BuildLevelV2(sXML, fileName, acheivementGroup);
         }
 
 
@@ -141,7 +141,7 @@ public class GameLevel
 
             for (int iY = 0; iY < gl.size; iY++)
             {
-                gl.StartingGrid[iX].Add(0);
+                gl.StartingGrid[iX].Add(-1);
             }
         }
 
@@ -157,8 +157,7 @@ public class GameLevel
                 {
                     if (iY < tiles.Count)
                     {
-                        // A blank tile is an empty cell (-1); missing rows or tiles keep the
-                        // default 0.
+                        // A blank tile is an empty cell (-1); missing rows or tiles stay empty.
                         if (tiles[iY].InnerText.Trim() == string.Empty)
                         {
                             gl.StartingGrid[iY][gl.size - iX - 1] = -1;
@@ -184,25 +183,26 @@ public class GameLevel
     /// Reads "key: value" lines until size is set, then reads one comma-separated grid row per
     /// line, top row first.
     /// </summary>
-    private static GameLevel BuildLevelV2(string sXML, string fileName)
+    private static GameLevel BuildLevelV2(string sXML, string fileName, string acheivementGroup)
     {
         GameLevel gl = new GameLevel();
         gl.fileName = fileName;
+        gl.acheivementGroup = acheivementGroup;
 
         string[] sLines = sXML.Split('\n');
         for (int i = 0; i < sLines.Length; i++)
         {
-            sLines[i].Trim();
+            sLines[i] = sLines[i].Trim();
         }
 
         int currentLineNum = 0;
 
         do
         {
-            // Lines starting with "#" are skipped as comments.
-            if (!sLines[currentLineNum].StartsWith("#"))
+            // Lines starting with "#" are skipped as comments, and lines with no colon hold no key.
+            if (!sLines[currentLineNum].StartsWith("#") && sLines[currentLineNum].Contains(":"))
             {
-                string[] sKeyVar = sLines[currentLineNum].Split(':');
+                string[] sKeyVar = sLines[currentLineNum].Split(new[] { ':' }, 2);
                 sKeyVar[0] = sKeyVar[0].Trim();
                 sKeyVar[1] = sKeyVar[1].Trim();
 
@@ -249,7 +249,7 @@ public class GameLevel
 
             for (int iY = 0; iY < gl.size; iY++)
             {
-                gl.StartingGrid[iX].Add(0);
+                gl.StartingGrid[iX].Add(-1);
             }
         }
 
