@@ -49,7 +49,9 @@ public class GameState : Singleton<GameState> {
 		set {
 			this._gameScore = value;
 
-			ScoreChange(_gameScore);
+			if (ScoreChange != null){
+				ScoreChange(_gameScore);
+			}
 		}
 	}
 
@@ -60,8 +62,7 @@ public class GameState : Singleton<GameState> {
 		return _blockingItems == 0;
 	}
 	/// <summary>
-	/// Resets the counter outright, so any animation still running will later decrement it below
-	/// zero.
+	/// Resets the counter outright; an animation still running then stops its decrement at zero.
 	/// </summary>
 	public void ClearBlocking() {
 		_blockingItems = 0;
@@ -72,7 +73,9 @@ public class GameState : Singleton<GameState> {
 	}
 
 	public void RemoveBlocking() {
-		_blockingItems--;
+		if (_blockingItems > 0) {
+			_blockingItems--;
+		}
 	}
 
 
