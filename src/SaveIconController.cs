@@ -25,6 +25,7 @@ public class SaveIconController : MonoBehaviour
 			SaveIconText.gameObject.SetActive(false); //hides the text
 		}else{
 			SaveIcon.gameObject.SetActive(true); //sets the icon active
+			SaveIconText.gameObject.SetActive(true); //shows the text
 			SaveIcon.sprite = Singleton<IconSprites>.Instance.Icons[icon_id -1]; //gets the correct sprite from the Singleton.
 		}
 	}
