@@ -287,6 +287,9 @@ public class JobTests : GameTest
         save.SetIcon(0);
         Assert.False(save.SaveIcon.gameObject.activeSelf);
         Assert.False(screen.activeSelf);
+
+        save.SetIcon(2);
+        Assert.True(screen.activeSelf);
     }
 
     [Fact]

@@ -52,14 +52,16 @@ public class RuleTests : GameTest
         Assert.Equal(new[] { 6, 3, 1 }, level.StartingGrid[0]);
         Assert.Equal(new[] { 7, 4, -1 }, level.StartingGrid[1]);
         Assert.Equal(new[] { "2,2" }, level.hintFrames.Keys);
+        Assert.Equal(new[] { -1, -1 }, GameLevel.BuildLevel("<level size='2'><row><t>1</t></row></level>", "x", "group").StartingGrid[1]);
     }
 
     [Fact]
     public void LineLevelsSkipCommentsAndMarkZerosBlanksShortRowsAndHints()
     {
-        GameLevel level = GameLevel.BuildLevel("# a comment\nlevel_name: Lines\ngravity: sideways\nwin: nonsense\nmin_score: 30\nsize: 3\n*1,0,2\n3,,4\n5\n", "l", "group");
+        GameLevel level = GameLevel.BuildLevel("# a comment\n\nno key here\nlevel_name: Lines\ndescription: Tip: swap\ngravity: sideways\nwin: nonsense\nmin_score: 30\nsize: 3\n*1,0,2\n3,,4\n5\n", "l", "group");
 
         Assert.Equal("Lines", level.displayName);
+        Assert.Equal("Tip: swap", level.displayDescription);
         Assert.Equal(GameLevel.Gravity.OFF, level.gravity);
         Assert.Equal(GameLevel.WinCondition.ALL_TILES, level.winState);
         Assert.Equal(30, level.minScore);
@@ -120,7 +122,6 @@ public class RuleTests : GameTest
     public void RecordsKeepTheBestScoreAndFewestMovesOrMostMovesWhenPlayingOnImpossible()
     {
         GameState state = Singleton<GameState>.Instance;
-        state.ScoreChange += score => { };
         GameLevel level = GameLevel.BuildLevel("size: 1\n1\n", "rec", "group");
         state.gameScore = 80;
         state.moveCount = 5;
@@ -183,6 +184,20 @@ public class RuleTests : GameTest
         Assert.True(waitingToMatch && needsToCheckForWin && !waitingToGravity);
         Frames(20);
         Assert.Equal(new Vector3(edgeX, edgeY, 0), level.IconCollection[edgeX][edgeY].transform.position);
+        Assert.True(Singleton<GameState>.Instance.CanUserSelect());
+    }
+
+    [Fact]
+    public void AClearedBlockStaysClearWhenAnAnimationStillRunningEnds()
+    {
+        GameLevel level = Board("gravity: down\nsize: 3\n0,0,0\n0,1,0\n0,0,0\n");
+        bool waitingToGravity = true, waitingToMatch = false, needsToCheckForWin = false;
+        level.ProcessGravity(ref waitingToGravity, ref waitingToMatch, ref needsToCheckForWin);
+        Assert.False(Singleton<GameState>.Instance.CanUserSelect());
+
+        Singleton<GameState>.Instance.ClearBlocking();
+        Frames(20);
+
         Assert.True(Singleton<GameState>.Instance.CanUserSelect());
     }
 
