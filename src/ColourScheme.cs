@@ -26,8 +26,8 @@ public class ColourScheme : Singleton<ColourScheme> {
 			string schemeName = scheme_list[i].Attributes["name"].Value;
 			_schemes.Add(schemeName, new Dictionary<string, Color32>());
 			schemes.Add (schemeName);
-			// Frame indices default to 0, 1 and 2 unless the scheme element overrides them.
-			int upframe = 0, selectframe = 1, hintframe = 2;
+			// Frame indices default to the board's own unless the scheme element overrides them.
+			int upframe = GameLayoutBuilder.DEFAULTFRAME, selectframe = GameLayoutBuilder.DEFAULTSELFRAME, hintframe = GameLayoutBuilder.DEFAULTHINT;
 			if (scheme_list[i].Attributes["frame"] != null) {
 				upframe = int.Parse (scheme_list[i].Attributes["frame"].Value);
 			}

@@ -24,7 +24,7 @@ public class CompletedLevelInfo {
 			levelFileName = levelNode.Attributes ["file"].Value;
 			if (levelFileName.Length > 0) {
 				levelMaxCount++;
-				if (PlayerPrefs.GetInt ("score_" + levelFileName, 0) > 0) {
+				if (PlayerPrefs.GetInt (GameLevel.HISCORE_PREFS + levelFileName, 0) > 0) {
 					levelCompletedCount++;
 				}
 			}

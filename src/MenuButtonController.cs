@@ -43,7 +43,7 @@ public class MenuButtonController : MonoBehaviour {
 		// A null file name also takes this branch, building keys like "score_".
 		if (_xmlFile != string.Empty) {
 			// -1 marks a level that has never been completed.
-			int score = PlayerPrefs.GetInt ("score_" + _xmlFile, -1);
+			int score = PlayerPrefs.GetInt (GameLevel.HISCORE_PREFS + _xmlFile, -1);
 			if (score > -1) {
 				textScore.text = score.ToString ();
 				textScoreLabel.gameObject.SetActive (true);
@@ -51,7 +51,7 @@ public class MenuButtonController : MonoBehaviour {
 				textScore.text = string.Empty;
 				textScoreLabel.gameObject.SetActive (false);
 			}
-			score = PlayerPrefs.GetInt ("moves_" + _xmlFile, -1);
+			score = PlayerPrefs.GetInt (GameLevel.MOVESTAKEN_PREFS + _xmlFile, -1);
 			if (score > -1) {
 				textMoves.text = score.ToString ();
 				textMovesLabel.gameObject.SetActive (true);
