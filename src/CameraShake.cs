@@ -10,7 +10,7 @@ public class CameraShake : MonoBehaviour {
 
 	void Awake() {
 		if (camTransform == null) {
-			camTransform = GetComponent(typeof(Transform)) as Transform;
+			camTransform = GetComponent<Transform>();
 		}
 	}
 

@@ -93,7 +93,7 @@ public class CascadeBarController : MonoBehaviour {
 		audiosrc = GetComponent<AudioSource>();
 		// The stored setting ranges 0 to 3, giving volume 0 to 1; with no setting stored, 3 gives
 		// full volume.
-		volume = (float)PlayerPrefs.GetInt("fx_volume", 3) / 3.0f;
+		volume = PlayerPrefs.GetInt("fx_volume", 3) / 3.0f;
 	}
 
 	// Use this for initialization
@@ -116,12 +116,11 @@ public class CascadeBarController : MonoBehaviour {
 			Vector3 starting = progressBar.transform.localScale, target = progressBar.transform.localScale;
 
 			// The height is the share of the maximum, so MAXCASCADES fills the bar.
-			target.y = (float)holder / (float)MAXCASCADES;
+			target.y = (float)holder / MAXCASCADES;
 
 			while (elapsedTime < TICKSPEED) {
 				progressBar.transform.localScale = Vector3.Lerp (starting, target, (elapsedTime / TICKSPEED));
-				Color tmp = Color.Lerp(_displayColours[_visibleCount], _displayColours[holder], elapsedTime / TICKSPEED);
-				_progress.color = tmp;
+				_progress.color = Color.Lerp(_displayColours[_visibleCount], _displayColours[holder], elapsedTime / TICKSPEED);
 				// Update totals.
 				elapsedTime += Time.deltaTime;
 				yield return new WaitForEndOfFrame();

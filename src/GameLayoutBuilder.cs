@@ -238,8 +238,8 @@ public class GameLayoutBuilder : MonoBehaviour
         Vector3 vectorScale = new Vector3(currentScale, currentScale, 1);
         float iconSize = (WIDTH / gridSize);
 
-        Singleton<GameState>.Instance.loadedLevel.FrameCollection = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<int, FrameController>>();
-        Singleton<GameState>.Instance.loadedLevel.IconCollection = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<int, IconController>>();
+        Singleton<GameState>.Instance.loadedLevel.FrameCollection = new Dictionary<int, Dictionary<int, FrameController>>();
+        Singleton<GameState>.Instance.loadedLevel.IconCollection = new Dictionary<int, Dictionary<int, IconController>>();
 
         for (int iX = 0; iX < gridSize; iX++)
         {
@@ -305,7 +305,7 @@ public class GameLayoutBuilder : MonoBehaviour
     {
         Vector2 glPos = new Vector2(gridBottomLeft.x + iconSize * posX, gridBottomLeft.y + iconSize * posY);
 
-        FrameController frame = Instantiate(framePrefab, glPos, Quaternion.identity) as FrameController;
+        FrameController frame = Instantiate(framePrefab, glPos, Quaternion.identity);
         // The frame sprites are chosen from customFrames by colour scheme index.
         frame.SelectedIcon.GetComponent<SpriteRenderer>().sprite = customFrames[Singleton<ColourScheme>.Instance.GetFrameIndex("selected_frame")];
         // Hint keys use the same "x,y" text format that the level loaders write.
@@ -333,7 +333,7 @@ public class GameLayoutBuilder : MonoBehaviour
         }
         else
         {
-            IconController icon = Instantiate(iconPrefab, glPos, Quaternion.identity) as IconController;
+            IconController icon = Instantiate(iconPrefab, glPos, Quaternion.identity);
             icon.transform.SetParent(TempItemHolder);
             icon.value = Singleton<GameState>.Instance.loadedLevel.StartingGrid[posX][posY];
             icon.transform.localScale = vectorScale;

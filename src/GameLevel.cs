@@ -124,14 +124,12 @@ public class GameLevel
 
         if (xd.DocumentElement.HasAttribute("win"))
         {
-            string win = xd.DocumentElement.Attributes["win"].Value.Trim();
-            gl.winState = TextToWinCondition(win);
+            gl.winState = TextToWinCondition(xd.DocumentElement.Attributes["win"].Value.Trim());
         }
 
         if (xd.DocumentElement.HasAttribute("gravity"))
         {
-            string gravity = xd.DocumentElement.Attributes["gravity"].Value.Trim();
-            gl.gravity = TextToGravity(gravity);
+            gl.gravity = TextToGravity(xd.DocumentElement.Attributes["gravity"].Value.Trim());
         }
 
         gl.StartingGrid = new List<List<int>>();

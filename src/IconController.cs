@@ -42,8 +42,8 @@ public class IconController : MonoBehaviour {
 	void Awake() {
 		// Effects are created once per tile and parked offscreen, so dying only moves and plays
 		// them.
-		floatingPoints = Instantiate (Points, offscreen, Quaternion.identity) as FloatingPointsController;
-		explosionInstance = Instantiate (Explosion, offscreen, Quaternion.identity) as GameObject;
+		floatingPoints = Instantiate (Points, offscreen, Quaternion.identity);
+		explosionInstance = Instantiate (Explosion, offscreen, Quaternion.identity);
 
 		// Playing then pausing leaves the particle system prepared but still until the tile dies.
 		explosionInstance.GetComponent<ParticleSystem> ().Play ();

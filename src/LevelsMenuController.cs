@@ -28,7 +28,7 @@ public class LevelsMenuController : MonoBehaviour
 				levels.Add(levelFileName);
 				GameLevel level = GameLevel.BuildLevel(Resources.Load<TextAsset>("levels/" + levelFileName).ToString(), levelFileName, levelFile);
 
-				MenuButtonController newButton = Instantiate(buttonPrefab) as MenuButtonController;
+				MenuButtonController newButton = Instantiate(buttonPrefab);
 				newButton.transform.SetParent(menuContent, false);
 				newButton.xmlFile = levelFileName;
 				newButton.displayName = level.displayName;

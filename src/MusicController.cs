@@ -30,7 +30,7 @@ public class MusicController : Singleton<MusicController> {
 
 		ambient = this.gameObject.AddComponent<AudioSource> ();
 		ambient.playOnAwake = false;
-		ambient.clip = (AudioClip)Resources.Load ("Canton_Snow-Break-160");
+		ambient.clip = Resources.Load<AudioClip> ("Canton_Snow-Break-160");
 
 		ambient.dopplerLevel = 0;
 

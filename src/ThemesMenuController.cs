@@ -25,7 +25,7 @@ public class ThemesMenuController : MonoBehaviour
 		}
 		
 		// "default" is always the first button. The loop below skips it to avoid a duplicate.
-		ThemeSelectorController newTheme = Instantiate(buttonPrefab) as ThemeSelectorController;
+		ThemeSelectorController newTheme = Instantiate(buttonPrefab);
 		// Passing false keeps the prefab's local layout instead of its world position.
 		newTheme.transform.SetParent(menuContent, false);
 		newTheme.themeName = "default";
@@ -34,7 +34,7 @@ public class ThemesMenuController : MonoBehaviour
 		foreach( string key in Singleton<ColourScheme>.Instance.schemes)
 		{
 			if(key != "default") {
-				newTheme = Instantiate(buttonPrefab) as ThemeSelectorController;
+				newTheme = Instantiate(buttonPrefab);
 				newTheme.transform.SetParent(menuContent, false);
 				newTheme.themeName = key;
 				newTheme.isCurrent = (Singleton<ColourScheme>.Instance.currentScheme == key);

@@ -86,7 +86,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
         public T AddComponent<T>() where T : Component
         {
@@ -122,7 +121,6 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started;
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
     }
 

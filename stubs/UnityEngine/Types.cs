@@ -166,20 +166,18 @@ namespace UnityEngine
         public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         /// <summary>
         /// A text file at the path, whatever its extension, is a TextAsset. No art or sound ships:
-        /// a sprite or sound load gives a blank placeholder named after the path (the scripts' one
-        /// untyped load is of a sound).
+        /// a sprite or sound load gives a blank placeholder named after the path.
         /// </summary>
         static Object Load(string path, Type type)
         {
             string dir = Path.Combine(root, Path.GetDirectoryName(path));
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
-            if (file != null && type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset { name = path, text = File.ReadAllText(file) };
+            if (file != null && type == typeof(TextAsset)) return new TextAsset { name = path, text = File.ReadAllText(file) };
             if (type == typeof(TextAsset)) return null;
-            Object placeholder = (Object)Activator.CreateInstance(type == typeof(Object) ? typeof(AudioClip) : type);
+            Object placeholder = (Object)Activator.CreateInstance(type);
             placeholder.name = path;
             return placeholder;
         }
