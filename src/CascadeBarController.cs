@@ -44,7 +44,7 @@ public class CascadeBarController : MonoBehaviour {
 			// catches up with later changes.
 			if (_cascadeCount != _visibleCount && _isUpdating == false) {
 				_isUpdating = true;
-				StartCoroutine("MatchScoreBoard");
+				StartCoroutine("MatchCascadeBar");
 			}
 			// Only one sound coroutine runs at a time: the first raise starts it, later raises
 			// just lengthen its queue.
@@ -109,7 +109,7 @@ public class CascadeBarController : MonoBehaviour {
 	/// Each pass animates from the current height and colour to the count captured in holder over
 	/// TICKSPEED seconds. For example, a count of 4 gives height 0.4.
 	/// </summary>
-	IEnumerator MatchScoreBoard() {
+	IEnumerator MatchCascadeBar() {
 		while (_cascadeCount != _visibleCount) {
 			float elapsedTime = 0;
 			long holder = _cascadeCount;

@@ -35,7 +35,7 @@ public class GameLevel
     /// <summary>
     /// Set once a dontKill tile is destroyed; after that every win test reports a loss.
     /// </summary>
-    bool levelLostIsdestroyPhase = false;
+    bool dontKillDestroyed = false;
 
     public const float TILESPEED = 0.45f;
     public const string HISCORE_PREFS = "score_";
@@ -69,18 +69,18 @@ public class GameLevel
     /// Text that does not parse as XML is handed to the line-based format instead, so both formats
     /// share one entry point.
     /// </summary>
-    public static GameLevel BuildLevel(string sXML, string fileName, string acheivementGroup)
+    public static GameLevel BuildLevel(string sText, string fileName, string acheivementGroup)
     {
 
         System.Xml.XmlDocument xd = new System.Xml.XmlDocument();
 
         try
         {
-            xd.LoadXml(sXML);
+            xd.LoadXml(sText);
         }
         catch (System.Exception)
         {
-            return BuildLevelV2(sXML, fileName, acheivementGroup);
+            return BuildLevelV2(sText, fileName, acheivementGroup);
         }
 
 
@@ -181,13 +181,13 @@ public class GameLevel
     /// Reads "key: value" lines until size is set, then reads one comma-separated grid row per
     /// line, top row first.
     /// </summary>
-    private static GameLevel BuildLevelV2(string sXML, string fileName, string acheivementGroup)
+    private static GameLevel BuildLevelV2(string sText, string fileName, string acheivementGroup)
     {
         GameLevel gl = new GameLevel();
         gl.fileName = fileName;
         gl.acheivementGroup = acheivementGroup;
 
-        string[] sLines = sXML.Split('\n');
+        string[] sLines = sText.Split('\n');
         for (int i = 0; i < sLines.Length; i++)
         {
             sLines[i] = sLines[i].Trim();
@@ -255,25 +255,25 @@ public class GameLevel
         {
             if (currentLineNum < sLines.Length)
             {
-                string[] sKeyVar = sLines[currentLineNum].Split(',');
+                string[] sCells = sLines[currentLineNum].Split(',');
 
                 for (int iY = 0; iY < gl.size; iY++)
                 {
-                    if (iY < sKeyVar.Length)
+                    if (iY < sCells.Length)
                     {
-                        sKeyVar[iY] = sKeyVar[iY].Trim();
-                        bool hintSet = sKeyVar[iY].StartsWith("*");
-                        sKeyVar[iY] = sKeyVar[iY].Replace("*", string.Empty);
+                        sCells[iY] = sCells[iY].Trim();
+                        bool hintSet = sCells[iY].StartsWith("*");
+                        sCells[iY] = sCells[iY].Replace("*", string.Empty);
 
                         // In this format both blank and "0" mean an empty cell; a leading "*"
                         // marks a hint frame.
-                        if (sKeyVar[iY] == string.Empty || sKeyVar[iY] == "0")
+                        if (sCells[iY] == string.Empty || sCells[iY] == "0")
                         {
                             gl.StartingGrid[iY][gl.size - iX - 1] = -1;
                         }
                         else
                         {
-                            gl.StartingGrid[iY][gl.size - iX - 1] = int.Parse(sKeyVar[iY]);
+                            gl.StartingGrid[iY][gl.size - iX - 1] = int.Parse(sCells[iY]);
                         }
 
                         if (hintSet)
@@ -340,7 +340,7 @@ public class GameLevel
     /// </summary>
     public LevelState TestForWin(long currentScore, long currentMoves, long currentMaxCascades)
     {
-        if (levelLostIsdestroyPhase)
+        if (dontKillDestroyed)
             return LevelState.LOSE;
 
         switch (winState)
@@ -364,7 +364,7 @@ public class GameLevel
     {
         Dictionary<int, int> colorCount = new Dictionary<int, int>();
         IconController icon;
-        bool test = false;
+        bool matchPossible = false;
 
         for (int iX = 0; iX < size; iX++)
         {
@@ -384,10 +384,10 @@ public class GameLevel
         foreach (KeyValuePair<int, int> k in colorCount)
         {
             if (k.Value > 2)
-                test = true;
+                matchPossible = true;
         }
 
-        return !test;
+        return !matchPossible;
     }
 
     LevelState TestWin_CascadeCount(Dictionary<int, Dictionary<int, IconController>> icons, long currentMaxCascades)
@@ -505,7 +505,7 @@ public class GameLevel
     {
         if (dontKill == icon.value)
         {
-            levelLostIsdestroyPhase = true;
+            dontKillDestroyed = true;
         }
 
         // Frees the cell so gravity can move other tiles into it.
